@@ -231,3 +231,23 @@ public class CharacterManager : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// One level's passengers, as the Inspector group of CharacterManager.
+/// </summary>
+[System.Serializable]
+public class LevelCharacters
+{
+    public List<CharacterData> characters;
+}
+
+[System.Serializable]
+public class CharacterData
+{
+    public GameObject character;
+    public GameObject animatedCamera;
+    public Animator animator;
+    public Transform characterSeat;
+    public Transform characterStand;
+    public bool sitFlag, exitFlag, walk;
+}

@@ -43,3 +43,65 @@ public class PlayerSelectionUI
 	public Image handlingBar;
 	public Image accelerationBar;
 }
+
+/// <summary>
+/// The level's state: which level is loaded, the objectives left, the driving controls and the
+/// end-of-level panels.
+/// </summary>
+public class GameManager : MonoBehaviour
+{
+	#region Singleton
+	public static GameManager Instance;
+	#endregion
+	
+	public LevelDebugging levelDebugging;
+	public GameObject player;
+	
+	[Header("UI")]
+	public CanvasGroup controlCanvas;
+	public GameObject levelCompletePanel;
+	public GameObject levelFailedPanel;
+	
+	[HideInInspector]
+	public int currentLevel;
+	[HideInInspector]
+	public int objectives;
+	
+	void Awake()
+	{
+		Instance = this;
+		currentLevel = levelDebugging.levelNumber;
+		objectives = levelDebugging.objectivesLeft;
+	}
+	
+	public GameObject ReturnPlayer()
+	{
+		return player;
+	}
+	
+	/// <summary>
+	/// Shows (1, true) or hides (0, false) the driving controls.
+	/// </summary>
+	public void HandleControlCanvas(int alpha, bool interactable)
+	{
+		controlCanvas.alpha = alpha;
+		controlCanvas.interactable = interactable;
+	}
+	
+	/// <summary>
+	/// Counts one objective done; the level is complete when none is left.
+	/// </summary>
+	public void TaskComplete()
+	{
+		objectives--;
+		if (objectives <= 0)
+		{
+			levelCompletePanel.SetActive(true);
+		}
+	}
+	
+	public void GameLoose()
+	{
+		levelFailedPanel.SetActive(true);
+	}
+}

@@ -27,8 +27,9 @@ public class Level
         manager.AddComponent<GMF_GameController>().collisionCounter = 3;
         controlCanvas = new GameObject("ControlCanvas").AddComponent<CanvasGroup>();
         gameManager.controlCanvas = controlCanvas;
-        manager.AddComponent<Fader>().fadeCanvas = new GameObject("FadeCanvas").AddComponent<CanvasGroup>();
-        manager.GetComponent<Fader>().fadeCanvas.alpha = 0;
+        CanvasGroup fadeCanvas = new GameObject("FadeCanvas").AddComponent<CanvasGroup>();
+        fadeCanvas.alpha = 0;
+        manager.AddComponent<Fader>().fadeCanvas = fadeCanvas;
         gameManager.levelCompletePanel = Place("LevelCompletePanel", 0, 0, false);
         gameManager.levelFailedPanel = Place("LevelFailedPanel", 0, 0, false);
 

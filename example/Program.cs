@@ -11,8 +11,16 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        int number = args.Length > 0 && int.TryParse(args[0], out int asked) ? asked : 2;
-        List<string> events = args.Skip(args.Length > 0 && int.TryParse(args[0], out _) ? 1 : 0).ToList();
+        int number;
+        List<string> events = args.ToList();
+        if (events.Count > 0 && int.TryParse(events[0], out number))
+        {
+            events.RemoveAt(0);
+        }
+        else
+        {
+            number = 2;
+        }
         if (events.Count == 0)
         {
             events.AddRange(new[] { "pick", "drop", "pick", "drop" });

@@ -13,6 +13,13 @@ public class LevelTests
         return level;
     }
 
+    /// <summary>The car reaches that point, and the sequence settles.</summary>
+    static void Reach(Level level, Collider point)
+    {
+        level.car.OnTriggerEnter(point);
+        level.Play(12);
+    }
+
     static bool Rides(Level level, int passenger)
     {
         return level.passengers[passenger].character.transform.parent == level.car.transform;
@@ -46,8 +53,7 @@ public class LevelTests
     public void DropOffPutsPassengersOutOneAtATimeAndTheLastCompletesTheLevel()
     {
         Level level = Load(1);
-        level.car.OnTriggerEnter(level.pickPoint);
-        level.Play(12);
+        Reach(level, level.pickPoint);
         level.car.OnTriggerEnter(level.dropPoint);
         level.Play(2.1f);
         Assert.False(level.counterText.transform.parent.gameObject.activeSelf);
@@ -69,10 +75,8 @@ public class LevelTests
     public void DropOffThatIsNotLastGivesTheControlsBack()
     {
         Level level = Load(2);
-        level.car.OnTriggerEnter(level.pickPoint);
-        level.Play(12);
-        level.car.OnTriggerEnter(level.dropPoint);
-        level.Play(12);
+        Reach(level, level.pickPoint);
+        Reach(level, level.dropPoint);
         Assert.Equal(3, level.gameManager.objectives);
         Assert.False(level.gameManager.levelCompletePanel.activeSelf);
         Assert.Equal(1, level.controlCanvas.alpha);
@@ -85,8 +89,7 @@ public class LevelTests
         Level level = Load(1);
         level.car.OnCollisionEnter(new Collision(level.obstacle));
         Assert.Equal(11, level.obstacle.layer);
-        level.car.OnTriggerEnter(level.pickPoint);
-        level.Play(12);
+        Reach(level, level.pickPoint);
         level.car.OnCollisionEnter(new Collision(level.obstacle));
         level.car.OnCollisionEnter(new Collision(level.obstacle));
         Assert.Equal("2", level.counterText.text);
@@ -133,18 +136,14 @@ public class LevelTests
     public void LevelsTwoToEightTakeOnePassengerEachPickUpAndLevelOneTakesAll()
     {
         Level level = Load(2);
-        level.car.OnTriggerEnter(level.pickPoint);
-        level.Play(12);
+        Reach(level, level.pickPoint);
         Assert.False(Rides(level, 1));
-        level.car.OnTriggerEnter(level.dropPoint);
-        level.Play(12);
-        level.car.OnTriggerEnter(level.pickPoint);
-        level.Play(12);
+        Reach(level, level.dropPoint);
+        Reach(level, level.pickPoint);
         Assert.True(Rides(level, 1));
         Assert.False(Rides(level, 0));
         level = Load(1);
-        level.car.OnTriggerEnter(level.pickPoint);
-        level.Play(12);
+        Reach(level, level.pickPoint);
         Assert.True(Rides(level, 0) && Rides(level, 1));
     }
 }

@@ -17,13 +17,15 @@ public class Level
     public GameObject interactionPoint, obstacle, pedestrian, ragDoll;
     public List<CharacterData> passengers = new List<CharacterData>();
 
+    const int passengerCount = 2;
+
     public Level(int number)
     {
         Engine.Clear();
         GameObject manager = new GameObject("GameManager");
         gameManager = manager.AddComponent<GameManager>();
         bool onePerPickup = number >= 2 && number <= 8;
-        gameManager.levelDebugging = new LevelDebugging { levelNumber = number, objectivesLeft = onePerPickup ? 5 : 3 };
+        gameManager.levelDebugging = new LevelDebugging { levelNumber = number, objectivesLeft = onePerPickup ? 2 * passengerCount + 1 : 3 };
         manager.AddComponent<GMF_GameController>().collisionCounter = 3;
         controlCanvas = new GameObject("ControlCanvas").AddComponent<CanvasGroup>();
         gameManager.controlCanvas = controlCanvas;
@@ -49,7 +51,7 @@ public class Level
         {
             characterManager.levelCharacters.Add(new LevelCharacters { characters = i == number ? passengers : null });
         }
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < passengerCount; i++)
         {
             GameObject character = Place("Passenger" + i, -1 - i, 0, true);
             character.AddComponent<Animator>();

@@ -164,7 +164,7 @@ public class CharacterManager : MonoBehaviour
             if (!levelCharacters[GameManager.Instance.currentLevel - 1].characters[i].sitFlag && !levelCharacters[GameManager.Instance.currentLevel - 1].characters[i].exitFlag)
             {
                 levelCharacters[GameManager.Instance.currentLevel - 1].characters[i].character.transform.LookAt(startPoint[i]);
-                step = speed * Time.deltaTime;
+                step = speed * 0.03f;
                 levelCharacters[GameManager.Instance.currentLevel - 1].characters[i].character.transform.position = Vector3.MoveTowards(levelCharacters[GameManager.Instance.currentLevel - 1].characters[i].character.transform.position, startPoint[i].position, step);
                 distance = Vector3.Distance(startPoint[i].position, levelCharacters[GameManager.Instance.currentLevel - 1].characters[i].character.transform.position);
                 if (distance < 0.15f)

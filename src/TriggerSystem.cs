@@ -105,7 +105,7 @@ public class TriggerSystem : MonoBehaviour
         }
         Fader.Instance.FadeOut(1);
         yield return new WaitForSeconds(1.2f);
-        StopAllCoroutines();
+        yield break;
     }
 
     void ResetCollisionCounter()

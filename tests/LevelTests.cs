@@ -108,6 +108,13 @@ public class LevelTests
             Assert.Null(passenger.character.transform.parent);
             Assert.Equal(level.interactionPoint.transform.position, passenger.character.transform.position);
         }
+        level = Load(2);
+        Reach(level, level.pickPoint);
+        level.car.OnTriggerEnter(level.dropPoint);
+        level.Play(1);
+        level.car.OnCollisionEnter(new Collision(level.obstacle));
+        level.Play(12);
+        Assert.Equal(11, level.obstacle.layer);
     }
 
     [Fact]

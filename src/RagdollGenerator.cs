@@ -20,21 +20,21 @@ public class RagdollGenerator : MonoBehaviour
     /// </summary>
     public void GenerateRagdoll()
     {
-        GameObject rdvariable = Instantiate(ragDoll, transform.position, transform.rotation);
-        Transform[] targetRaggDollBones = rdvariable.GetComponentsInChildren<Transform>();
+        GameObject ragdollInstance = Instantiate(ragDoll, transform.position, transform.rotation);
+        Transform[] targetRagdollBones = ragdollInstance.GetComponentsInChildren<Transform>();
         Transform[] originalBones = this.transform.GetComponentsInChildren<Transform>();
 
 
-        for (int i = 0; i < targetRaggDollBones.Length; i++)
+        for (int i = 0; i < targetRagdollBones.Length; i++)
         {
             for (int j = 0; j < originalBones.Length; j++)
             {
                 // Bones are matched by name and the first match wins. Ragdoll bones with no match
                 // keep the prefab pose.
-                if (originalBones[j].name.CompareTo(targetRaggDollBones[i].name) == 0)
+                if (originalBones[j].name.CompareTo(targetRagdollBones[i].name) == 0)
                 {
-                    targetRaggDollBones[i].position = originalBones[j].position;
-                    targetRaggDollBones[i].rotation = originalBones[j].rotation;
+                    targetRagdollBones[i].position = originalBones[j].position;
+                    targetRagdollBones[i].rotation = originalBones[j].rotation;
                     break;
                 }
             }

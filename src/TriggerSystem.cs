@@ -105,7 +105,6 @@ public class TriggerSystem : MonoBehaviour
         }
         Fader.Instance.FadeOut(1);
         yield return new WaitForSeconds(1.2f);
-        yield break;
     }
 
     void ResetCollisionCounter()
